@@ -1,0 +1,73 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.Networking;
+using System;
+
+public class Rewards : MonoBehaviour {
+
+    public int rewardDebug;
+    public int rewardNum;
+    public int timeLeft;
+    public int timeExtra;
+
+    public int rewardMultiply = 3;
+    public int rewardTime = 15;
+
+	// Use this for initialization
+	void Start () {
+        StartCoroutine(GetText());
+    }
+
+    /// <summary>
+    /// Counts whole reward periods since the stored date, using online UTC time. A network error
+    /// only logs the code. A stored date or reply that can't be parsed throws.
+    /// </summary>
+    IEnumerator GetText()
+    {
+      
+            UnityWebRequest www = UnityWebRequest.Get("http://www.timeapi.org/utc/now");
+            yield return www.Send();
+
+            if (www.isError)
+            {
+                Debug.Log(www.responseCode);
+            }
+            else
+            {
+                string result = www.downloadHandler.text;
+
+                
+                DateTime t = DateTime.Parse(ZDatabase.ReadEncString("FechaDiamantes"));
+                DateTime t2 = DateTime.Parse(result);
+
+                TimeSpan t3 = t2.Subtract(t);
+                // Example: stored 10:00, now 10:37, rewardTime 15. That gives rewardNum 2 and
+                // timeExtra 7.
+                rewardNum = ((int)t3.TotalMinutes / rewardTime);
+                timeExtra = ((int)t3.TotalMinutes - (rewardNum * rewardTime));
+
+                // This is negative once a period has passed, and positive only while waiting.
+                timeLeft = (rewardTime - (int)t3.TotalMinutes);
+                
+                if (rewardNum >= 1)
+                {
+                    
+                    // The stored date moves to now minus the leftover minutes (10:30 in the
+                    // example), so the partial period still counts. The balance grows by rewardNum
+                    // × rewardMultiply (2 × 3 = 6).
+                    ZDatabase.WriteEnc("FechaDiamantes", t2.AddMinutes(-timeExtra).ToString());
+                    ZDatabase.WriteEnc("Diamonds", ZDatabase.ReadEncInt("Diamonds", 0) + (rewardNum * rewardMultiply));
+                    
+                }
+                else
+                {
+                    timeLeft = rewardTime - (int)t3.TotalMinutes;
+                    Debug.Log("Debes esperar " + timeLeft+ " minutos para obtener mas diamantes");
+                }
+                rewardDebug = ZDatabase.ReadEncInt("Diamonds", 0);
+            }
+        
+    }
+
+
+}
