@@ -1,0 +1,199 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+
+/// <summary>
+/// What the player does, one typed command at a time, and what changed on screen after it.
+/// </summary>
+public class Jugador {
+
+	List<UnityEngine.Touch> Dedos = new List<UnityEngine.Touch>();
+	string Escena;
+	Dictionary<GameObject, bool> Visibles = new Dictionary<GameObject, bool>();
+	Dictionary<Text, string> Textos = new Dictionary<Text, string>();
+	Dictionary<AudioSource, bool> Sonando = new Dictionary<AudioSource, bool>();
+	Dictionary<Image, bool> Encendidos = new Dictionary<Image, bool>();
+
+	public Jugador(){
+		Escenas.Registrar();
+		PlayerLoop.LoadScene("Splash");
+		Mostrar();
+	}
+
+	/// <summary>Runs one command; false for quit.</summary>
+	public bool Comando(string linea){
+		string[] p = linea.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if(p.Length == 0){
+			return true;
+		}
+		switch(p[0]){
+		case "quit":
+			return false;
+		case "wait":
+			Esperar(Numero(p[1]));
+			break;
+		case "click":
+			Component boton = Buscar(p[1]);
+			if(boton == null){
+				Console.WriteLine("no button for " + p[1]);
+			}else{
+				PlayerLoop.Send(boton, p[1]);
+				Cuadro();
+			}
+			break;
+		case "open":
+			GameObject objeto = PlayerLoop.allObjects.FirstOrDefault(o => o.name == p[1]);
+			if(objeto != null){
+				objeto.SetActive(true);
+			}
+			Cuadro();
+			break;
+		case "slide":
+			GameObject.Find(p[1]).GetComponent<Slider>().value = Numero(p[2]);
+			Cuadro();
+			break;
+		case "drag":
+			Arrastrar(Numero(p[1]));
+			break;
+		case "touch":
+			Dedos.RemoveAll(d => d.fingerId == int.Parse(p[1]));
+			Dedos.Add(new UnityEngine.Touch { fingerId = int.Parse(p[1]), position = new Vector2(Numero(p[2]), Numero(p[3])), phase = TouchPhase.Began });
+			Cuadro();
+			break;
+		case "lift":
+			for(int i = 0; i < Dedos.Count; i++){
+				if(Dedos[i].fingerId == int.Parse(p[1])){
+					UnityEngine.Touch dedo = Dedos[i];
+					dedo.phase = TouchPhase.Ended;
+					Dedos[i] = dedo;
+				}
+			}
+			Cuadro();
+			break;
+		case "answer":
+			if(MobileNativeDialog.current != null){
+				MobileNativeDialog.current.Answer(p[1] == "yes" ? MNDialogResult.YES : MNDialogResult.NO);
+			}
+			Cuadro();
+			break;
+		default:
+			Console.WriteLine("commands: wait S, click M, open NAME, slide NAME V, drag DX, touch F X Y, lift F, answer yes|no, quit");
+			return true;
+		}
+		Mostrar();
+		return true;
+	}
+
+	static float Numero(string texto){
+		return float.Parse(texto, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>The first component in the scene whose public method M a button would call.</summary>
+	static Component Buscar(string metodo){
+		foreach(GameObject go in PlayerLoop.allObjects){
+			if(!go.activeInHierarchy){
+				continue;
+			}
+			foreach(Component c in go.GetComponents<Component>()){
+				MethodInfo m = c.GetType().GetMethod(metodo, BindingFlags.Public | BindingFlags.Instance);
+				if(m != null && m.GetParameters().Length == 0){
+					return c;
+				}
+			}
+		}
+		return null;
+	}
+
+	/// <summary>One frame with the fingers as they are; then a finger that began stays, and one that lifted goes.</summary>
+	void Cuadro(){
+		Input.touches = Dedos.ToArray();
+		PlayerLoop.Frame();
+		Dedos.RemoveAll(d => d.phase == TouchPhase.Ended);
+		for(int i = 0; i < Dedos.Count; i++){
+			UnityEngine.Touch dedo = Dedos[i];
+			dedo.phase = TouchPhase.Stationary;
+			Dedos[i] = dedo;
+		}
+		Input.touches = Dedos.ToArray();
+	}
+
+	public void Esperar(float segundos){
+		for(int i = 0; i < Math.Round(segundos / PlayerLoop.step); i++){
+			Cuadro();
+		}
+	}
+
+	/// <summary>The finger moves the picker 2 units a frame until it has gone DX or the picker stops it.</summary>
+	void Arrastrar(float dx){
+		ScrollRect scroll = UnityEngine.Object.FindObjectOfType<ScrollRect>();
+		for(int i = 0; scroll != null && i < Math.Abs(dx) / 2; i++){
+			scroll.velocity = new Vector2(Math.Sign(dx) * 2 / PlayerLoop.step, 0);
+			Cuadro();
+			if(scroll.velocity.x == 0){
+				break;
+			}
+		}
+		if(scroll != null){
+			scroll.StopMovement();
+		}
+	}
+
+	/// <summary>Prints what changed on screen since the last command.</summary>
+	public void Mostrar(){
+		bool nueva = Escena != Application.loadedLevelName;
+		if(nueva){
+			Escena = Application.loadedLevelName;
+			Console.WriteLine("== scene " + Escena + " ==");
+			Visibles.Clear();
+			Textos.Clear();
+			Sonando.Clear();
+			Encendidos.Clear();
+		}
+		List<string> teclas = new List<string>();
+		foreach(GameObject go in PlayerLoop.allObjects){
+			if(go.name.StartsWith("KEY_")){
+				if(go.activeInHierarchy){
+					int carril = Array.IndexOf(Escenas.Carriles, go.transform.position.x);
+					teclas.Add(go.name + " lane " + carril + " y=" + Mathf.RoundToInt(go.transform.position.y));
+				}
+				continue;
+			}
+			bool visible = go.activeSelf, antes;
+			if(!nueva && Visibles.TryGetValue(go, out antes) && antes != visible){
+				Console.WriteLine((visible ? "shown " : "hidden ") + go.name);
+			}
+			Visibles[go] = visible;
+			visible = go.activeInHierarchy;
+			Text texto = go.GetComponent<Text>();
+			string anterior;
+			if(texto != null && visible && (!Textos.TryGetValue(texto, out anterior) || anterior != texto.text) && (texto.text != "" || !nueva)){
+				Console.WriteLine(go.name + ": " + texto.text);
+			}
+			if(texto != null && visible){
+				Textos[texto] = texto.text;
+			}
+			AudioSource fuente = go.GetComponent<AudioSource>();
+			bool sonaba;
+			if(fuente != null && fuente.isPlaying && (!Sonando.TryGetValue(fuente, out sonaba) || !sonaba)){
+				Console.WriteLine("sound: " + fuente.clip.name);
+			}
+			if(fuente != null){
+				Sonando[fuente] = fuente.isPlaying;
+			}
+			if(go.tag == "Botones"){
+				bool encendido = go.GetComponent<Image>().color != Escenas.Apagado, estaba;
+				if(Encendidos.TryGetValue(go.GetComponent<Image>(), out estaba) && estaba != encendido){
+					Console.WriteLine("lane " + go.name.Substring(5) + (encendido ? " lit" : " off"));
+				}
+				Encendidos[go.GetComponent<Image>()] = encendido;
+			}
+		}
+		if(teclas.Count > 0){
+			Console.WriteLine("keys: " + string.Join(", ", teclas));
+		}
+	}
+}
