@@ -15,7 +15,7 @@ public class Jugador {
 	string Escena;
 	Dictionary<GameObject, bool> Visibles = new Dictionary<GameObject, bool>();
 	Dictionary<Text, string> Textos = new Dictionary<Text, string>();
-	Dictionary<AudioSource, bool> Sonando = new Dictionary<AudioSource, bool>();
+	Dictionary<AudioSource, AudioClip> Sonando = new Dictionary<AudioSource, AudioClip>();
 	Dictionary<Image, bool> Encendidos = new Dictionary<Image, bool>();
 
 	public Jugador(){
@@ -177,12 +177,12 @@ public class Jugador {
 				Textos[texto] = texto.text;
 			}
 			AudioSource fuente = go.GetComponent<AudioSource>();
-			bool sonaba;
-			if(fuente != null && fuente.isPlaying && (!Sonando.TryGetValue(fuente, out sonaba) || !sonaba)){
+			AudioClip sonaba;
+			if(fuente != null && fuente.isPlaying && (!Sonando.TryGetValue(fuente, out sonaba) || sonaba != fuente.clip)){
 				Console.WriteLine("sound: " + fuente.clip.name);
 			}
 			if(fuente != null){
-				Sonando[fuente] = fuente.isPlaying;
+				Sonando[fuente] = fuente.isPlaying ? fuente.clip : null;
 			}
 			if(go.tag == "Botones"){
 				bool encendido = go.GetComponent<Image>().color != Escenas.Apagado, estaba;

@@ -131,7 +131,7 @@ public class Menu : MonoBehaviour {
         GetComponent<AudioSource>().Play();
         // The slider value goes through a string and int.Parse, so the slider must hold whole
         // numbers. Effects are only changed when the value differs from the stored one.
-        if (PlayerPrefs.GetInt("Graficos") != int.Parse(slider.GetComponent<UnityEngine.UI.Slider>().value.ToString()))
+        if (PlayerPrefs.GetInt("Graficos", 2) != int.Parse(slider.GetComponent<UnityEngine.UI.Slider>().value.ToString()))
         {
 
             if (int.Parse(slider.GetComponent<UnityEngine.UI.Slider>().value.ToString()) == 0)

@@ -34,6 +34,10 @@ public class Preformance : MonoBehaviour {
         yield return new WaitForSeconds(60);
         iniciado = false;
     }
+
+    void Start () {
+        StartCoroutine(Iniciado());
+    }
     // Update is called once per frame
     void Update () {
 
