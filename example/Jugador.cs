@@ -13,6 +13,7 @@ public class Jugador {
 
 	List<UnityEngine.Touch> Dedos = new List<UnityEngine.Touch>();
 	string Escena;
+	GameObject Primero;
 	Dictionary<GameObject, bool> Visibles = new Dictionary<GameObject, bool>();
 	Dictionary<Text, string> Textos = new Dictionary<Text, string>();
 	Dictionary<AudioSource, AudioClip> Sonando = new Dictionary<AudioSource, AudioClip>();
@@ -144,9 +145,10 @@ public class Jugador {
 
 	/// <summary>Prints what changed on screen since the last command.</summary>
 	public void Mostrar(){
-		bool nueva = Escena != Application.loadedLevelName;
+		bool nueva = Escena != Application.loadedLevelName || !PlayerLoop.allObjects.Contains(Primero);
 		if(nueva){
 			Escena = Application.loadedLevelName;
+			Primero = PlayerLoop.allObjects.FirstOrDefault();
 			Console.WriteLine("== scene " + Escena + " ==");
 			Visibles.Clear();
 			Textos.Clear();

@@ -370,21 +370,16 @@ public class PitchTracker : MonoBehaviour
         float maxV = 0;
         i = 0;
 
-        // Only bins above threshold are collected, since maxV stays 0 in this loop. Sorting runs
-        // only once more than five bins have passed. With five or fewer, peaks[0] is the
-        // lowest-index bin that passed.
+        // Only bins above threshold are collected, since maxV stays 0 in this loop. They are then
+        // sorted by amplitude, so peaks[0] is the strongest bin that passed.
         for (i = 0; i < binSize; i++)
         {
             if (spectrum[i] > maxV && spectrum[i] > threshold)
             {
                 peaks.Add(new Peak(spectrum[i], i));
-
-                if (peaks.Count > 5)
-                {
-                    peaks.Sort(new AmpComparer());
-                }
             }
         }
+        peaks.Sort(new AmpComparer());
         float freqN = 0f;
         if (peaks.Count > 0)
         {
