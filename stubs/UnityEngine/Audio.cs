@@ -8,14 +8,13 @@ namespace UnityEngine
 	{
 		float[] data;
 		public int samples { get; private set; }
-		public int channels { get; private set; }
 		public int frequency { get; private set; }
 		public float length { get { return frequency == 0 ? 0 : (float)samples / frequency; } }
 
 		/// <summary>A silent clip until data is set.</summary>
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+			return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
 		}
 
 		public bool SetData(float[] values, int offsetSamples)

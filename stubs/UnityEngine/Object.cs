@@ -239,8 +239,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		public void SetParent(Transform p)
 		{
