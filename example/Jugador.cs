@@ -12,7 +12,6 @@ using System.Reflection;
 public class Jugador {
 
 	List<UnityEngine.Touch> Dedos = new List<UnityEngine.Touch>();
-	string Escena;
 	GameObject Primero;
 	Dictionary<GameObject, bool> Visibles = new Dictionary<GameObject, bool>();
 	Dictionary<Text, string> Textos = new Dictionary<Text, string>();
@@ -145,11 +144,11 @@ public class Jugador {
 
 	/// <summary>Prints what changed on screen since the last command.</summary>
 	public void Mostrar(){
-		bool nueva = Escena != Application.loadedLevelName || !PlayerLoop.allObjects.Contains(Primero);
+		// A scene was (re)loaded when its first object is gone.
+		bool nueva = !PlayerLoop.allObjects.Contains(Primero);
 		if(nueva){
-			Escena = Application.loadedLevelName;
 			Primero = PlayerLoop.allObjects.FirstOrDefault();
-			Console.WriteLine("== scene " + Escena + " ==");
+			Console.WriteLine("== scene " + Application.loadedLevelName + " ==");
 			Visibles.Clear();
 			Textos.Clear();
 			Sonando.Clear();
@@ -164,12 +163,11 @@ public class Jugador {
 				}
 				continue;
 			}
-			bool visible = go.activeSelf, antes;
-			if(!nueva && Visibles.TryGetValue(go, out antes) && antes != visible){
-				Console.WriteLine((visible ? "shown " : "hidden ") + go.name);
+			bool mostrado = go.activeSelf, antes, visible = go.activeInHierarchy;
+			if(!nueva && Visibles.TryGetValue(go, out antes) && antes != mostrado){
+				Console.WriteLine((mostrado ? "shown " : "hidden ") + go.name);
 			}
-			Visibles[go] = visible;
-			visible = go.activeInHierarchy;
+			Visibles[go] = mostrado;
 			Text texto = go.GetComponent<Text>();
 			string anterior;
 			if(texto != null && visible && (!Textos.TryGetValue(texto, out anterior) || anterior != texto.text) && (texto.text != "" || !nueva)){

@@ -94,14 +94,21 @@ namespace UnityEngine
 				signal[j] = (float)(signal[j] * w);
 				sum += w;
 			}
+			var cos = new double[size];
+			var sin = new double[size];
+			for (int j = 0; j < size; j++)
+			{
+				cos[j] = Math.Cos(2 * Math.PI * j / size);
+				sin[j] = Math.Sin(2 * Math.PI * j / size);
+			}
 			for (int k = 0; k < n; k++)
 			{
 				double re = 0, im = 0;
 				for (int j = 0; j < size; j++)
 				{
-					double angle = 2 * Math.PI * ((long)k * j % size) / size;
-					re += signal[j] * Math.Cos(angle);
-					im -= signal[j] * Math.Sin(angle);
+					int turn = (int)((long)k * j % size);
+					re += signal[j] * cos[turn];
+					im -= signal[j] * sin[turn];
 				}
 				samples[k] = (float)(Math.Sqrt(re * re + im * im) / sum);
 			}

@@ -11,15 +11,28 @@ namespace UnityEngine
 		public Vector2 size = new Vector2(1, 1);
 		public Vector2 offset;
 
-		internal bool Holds(float x, float y, BoxCollider2D other = null)
+		/// <summary>The box in the world: its centre and half sizes, scaled by localScale.</summary>
+		void Box(out float cx, out float cy, out float hx, out float hy)
 		{
 			Vector3 p = transform.position, s = transform.localScale;
-			float cx = p.x + offset.x * s.x, cy = p.y + offset.y * s.y;
-			float hx = System.Math.Abs(size.x * s.x) / 2, hy = System.Math.Abs(size.y * s.y) / 2;
-			if (other == null) return x >= cx - hx && x <= cx + hx && y >= cy - hy && y <= cy + hy;
-			Vector3 op = other.transform.position, os = other.transform.localScale;
-			float ox = op.x + other.offset.x * os.x, oy = op.y + other.offset.y * os.y;
-			float ohx = System.Math.Abs(other.size.x * os.x) / 2, ohy = System.Math.Abs(other.size.y * os.y) / 2;
+			cx = p.x + offset.x * s.x;
+			cy = p.y + offset.y * s.y;
+			hx = System.Math.Abs(size.x * s.x) / 2;
+			hy = System.Math.Abs(size.y * s.y) / 2;
+		}
+
+		internal bool Holds(float x, float y)
+		{
+			float cx, cy, hx, hy;
+			Box(out cx, out cy, out hx, out hy);
+			return x >= cx - hx && x <= cx + hx && y >= cy - hy && y <= cy + hy;
+		}
+
+		internal bool Overlaps(BoxCollider2D other)
+		{
+			float cx, cy, hx, hy, ox, oy, ohx, ohy;
+			Box(out cx, out cy, out hx, out hy);
+			other.Box(out ox, out oy, out ohx, out ohy);
 			return cx - hx < ox + ohx && ox - ohx < cx + hx && cy - hy < oy + ohy && oy - ohy < cy + hy;
 		}
 	}
@@ -66,7 +79,7 @@ namespace UnityEngine
 			{
 				for (int j = i + 1; j < list.Count; j++)
 				{
-					if (list[i].gameObject != list[j].gameObject && list[i].Holds(0, 0, list[j])) now.Add(new KeyValuePair<BoxCollider2D, BoxCollider2D>(list[i], list[j]));
+					if (list[i].gameObject != list[j].gameObject && list[i].Overlaps(list[j])) now.Add(new KeyValuePair<BoxCollider2D, BoxCollider2D>(list[i], list[j]));
 				}
 			}
 			foreach (var pair in now) Notify(pair, contacts.Contains(pair) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
@@ -79,13 +92,15 @@ namespace UnityEngine
 
 		static void Notify(KeyValuePair<BoxCollider2D, BoxCollider2D> pair, string message)
 		{
-			foreach (var c in pair.Key.gameObject.components.ToArray())
+			Notify(pair.Key.gameObject, message, pair.Value);
+			Notify(pair.Value.gameObject, message, pair.Key);
+		}
+
+		static void Notify(GameObject target, string message, Collider2D other)
+		{
+			foreach (var c in target.components.ToArray())
 			{
-				if (c is MonoBehaviour && !c.destroyed) PlayerLoop.Send(c, message, pair.Value);
-			}
-			foreach (var c in pair.Value.gameObject.components.ToArray())
-			{
-				if (c is MonoBehaviour && !c.destroyed) PlayerLoop.Send(c, message, pair.Key);
+				if (c is MonoBehaviour && !c.destroyed) PlayerLoop.Send(c, message, other);
 			}
 		}
 	}
