@@ -20,7 +20,8 @@ public class Rewards : MonoBehaviour {
 
     /// <summary>
     /// Counts whole reward periods since the stored date, using online UTC time. A network error
-    /// only logs the code. A stored date or reply that can't be parsed throws.
+    /// only logs the code. With no stored date the first check stores the clock's reply and counts
+    /// nothing. A stored date or reply that can't be parsed throws.
     /// </summary>
     IEnumerator GetText()
     {
@@ -37,6 +38,10 @@ public class Rewards : MonoBehaviour {
                 string result = www.downloadHandler.text;
 
                 
+                if (ZDatabase.ReadEncString("FechaDiamantes") == "")
+                {
+                    ZDatabase.WriteEnc("FechaDiamantes", result);
+                }
                 DateTime t = DateTime.Parse(ZDatabase.ReadEncString("FechaDiamantes"));
                 DateTime t2 = DateTime.Parse(result);
 

@@ -174,15 +174,13 @@ public class SistemaPuntuacion : MonoBehaviour {
 
 		}else{
 
-			// Stars follow the miss count: two or more misses light star 1, one miss lights star
-			// 2, none lights star 3. Only one branch can run, so one star lights up.
-			if(Perdidos >= 2){
-				Estrella1.GetComponent<AudioSource>().Play();
-				Estrella1.GetComponent<Image>().color = ColorEstrellas;
-				iTween.PunchScale(Estrella1,new Vector3 (1.2f,1.2f,1.2f),.7f);
-				yield return new WaitForSeconds (.7f);
-			}
-			if(Perdidos == 1){
+			// Stars follow the miss count: every finished round lights star 1, at most one miss
+			// also lights star 2, none also lights star 3. They light in turn, 0.7 s apart.
+			Estrella1.GetComponent<AudioSource>().Play();
+			Estrella1.GetComponent<Image>().color = ColorEstrellas;
+			iTween.PunchScale(Estrella1,new Vector3 (1.2f,1.2f,1.2f),.7f);
+			yield return new WaitForSeconds (.7f);
+			if(Perdidos <= 1){
 				Estrella2.GetComponent<AudioSource>().Play();
 				Estrella2.GetComponent<Image>().color = ColorEstrellas;
 				iTween.PunchScale(Estrella2,new Vector3 (1.2f,1.2f,1.2f),.7f);

@@ -79,7 +79,14 @@ public class HomeTests {
 		string proxy = Environment.GetEnvironmentVariable("http_proxy");
 		try{
 			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ((IPEndPoint)reloj.LocalEndpoint).Port);
-			Juego.Abrir();
+			Jugador jugador = Juego.Abrir();
+			PlayerLoop.LoadScene("Home");
+			string primera = Juego.Salida(jugador, "wait 0.1");
+			Assert.Contains("[log] Debes esperar 15 minutos", primera);
+			Assert.DoesNotContain("Exception", primera);
+			Assert.InRange((DateTime.UtcNow - DateTime.Parse(ZDatabase.ReadEncString("FechaDiamantes"))).TotalMinutes, 0, 0.1);
+			Assert.Equal(0, ZDatabase.ReadEncInt("Diamonds", 0));
+
 			ZDatabase.WriteEnc("FechaDiamantes", DateTime.UtcNow.AddMinutes(-37).ToString());
 			ZDatabase.WriteEnc("Diamonds", 10);
 			PlayerLoop.LoadScene("Home");
@@ -89,7 +96,6 @@ public class HomeTests {
 			Assert.InRange(desde.TotalMinutes, 6, 8.1);
 
 			ZDatabase.WriteEnc("FechaDiamantes", DateTime.UtcNow.AddMinutes(-10).ToString());
-			Jugador jugador = new Jugador();
 			PlayerLoop.LoadScene("Home");
 			Assert.Contains("[log] Debes esperar 5 minutos", Juego.Salida(jugador, "wait 0.1"));
 			Assert.Equal(16, ZDatabase.ReadEncInt("Diamonds", 0));

@@ -129,8 +129,9 @@ public class RondaTests {
 		jugador.Comando("wait 2");
 		Assert.Null(GameObject.Find("Layer4"));
 		jugador.Comando("wait 3");
-		Assert.Equal(Juego.De<SistemaPuntuacion>("SistemaPuntuacion").ColorEstrellas, Juego.De<Image>("Estrella3").color);
-		Assert.Equal(new Color(1, 1, 1, 0.196f), Juego.De<Image>("Estrella1").color);
+		foreach(string estrella in new[]{"Estrella1", "Estrella2", "Estrella3"}){
+			Assert.Equal(Juego.De<SistemaPuntuacion>("SistemaPuntuacion").ColorEstrellas, Juego.De<Image>(estrella).color);
+		}
 		Assert.Equal(3, ZDatabase.ReadEncInt("LB_Song0", 0));
 		Assert.Contains("ACH_Song0", UM_GameServiceManager.Instance.unlockedAchievements);
 		int puntaje = Juego.De<SistemaPuntuacion>("SistemaPuntuacion").ScoreUsuario;
