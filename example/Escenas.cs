@@ -17,6 +17,8 @@ public static class Escenas {
 	public const float AlturaCarril = 300;
 	public const float AlturaTeclas = 1300;
 	public static readonly Color Apagado = new Color(0.3f, 0.3f, 0.3f, 1);
+	/// <summary>A star not earned.</summary>
+	public static readonly Color Tenue = new Color(1, 1, 1, 0.196f);
 
 	/// <summary>The "MusicShots" charts of the two songs: pairs of (second, value).</summary>
 	public static readonly float[][] Cartas = {
@@ -141,6 +143,7 @@ public static class Escenas {
 		selector.Star1 = Objeto("Star1").AddComponent<Image>();
 		selector.Star2 = Objeto("Star2").AddComponent<Image>();
 		selector.Star3 = Objeto("Star3").AddComponent<Image>();
+		selector.Star1.color = selector.Star2.color = selector.Star3.color = Tenue;
 		selector.Sonidos = Sonidos(3);
 		selector.Disabled = new Color(1, 1, 1, 0.196f);
 		selector.FirstSong = "LB_Song0";
@@ -173,6 +176,7 @@ public static class Escenas {
 			anterior = cover;
 		}
 		Botonera("Menu", cam, selector.Musica);
+		Objeto("AjustesGraficos").AddComponent<AjustesGraficos>().Camara = cam;
 	}
 
 	static void Game(){
@@ -196,7 +200,7 @@ public static class Escenas {
 		GameObject[] estrellas = new GameObject[3];
 		for(int i = 0; i < 3; i++){
 			estrellas[i] = Objeto("Estrella" + (i + 1), capa3);
-			estrellas[i].AddComponent<Image>().color = new Color(1, 1, 1, 0.196f);
+			estrellas[i].AddComponent<Image>().color = Tenue;
 			Fuente(estrellas[i], "star", 0.5f);
 		}
 		sistema.Estrella1 = estrellas[0];

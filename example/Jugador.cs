@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// What the player does, one typed command at a time, and what changed on screen after it.
@@ -16,7 +17,7 @@ public class Jugador {
 	Dictionary<GameObject, bool> Visibles = new Dictionary<GameObject, bool>();
 	Dictionary<Text, string> Textos = new Dictionary<Text, string>();
 	Dictionary<AudioSource, AudioClip> Sonando = new Dictionary<AudioSource, AudioClip>();
-	Dictionary<Image, bool> Encendidos = new Dictionary<Image, bool>();
+	Dictionary<object, bool> Estados = new Dictionary<object, bool>();
 
 	public Jugador(){
 		Escenas.Registrar();
@@ -24,12 +25,23 @@ public class Jugador {
 		Mostrar();
 	}
 
-	/// <summary>Runs one command; false for quit.</summary>
+	/// <summary>Runs one command; false for quit. A missing or bad argument prints the commands, as an unknown command does.</summary>
 	public bool Comando(string linea){
 		string[] p = linea.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if(p.Length == 0){
 			return true;
 		}
+		try{
+			return Hacer(p);
+		}catch(Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is NullReferenceException){
+			Console.WriteLine(Comandos);
+			return true;
+		}
+	}
+
+	const string Comandos = "commands: wait S, click M, open NAME, slide NAME V, drag DX, touch F X Y, lift F, answer yes|no, sing HZ, voice on|off, quit";
+
+	bool Hacer(string[] p){
 		switch(p[0]){
 		case "quit":
 			return false;
@@ -60,8 +72,9 @@ public class Jugador {
 			Arrastrar(Numero(p[1]));
 			break;
 		case "touch":
-			Dedos.RemoveAll(d => d.fingerId == int.Parse(p[1]));
-			Dedos.Add(new UnityEngine.Touch { fingerId = int.Parse(p[1]), position = new Vector2(Numero(p[2]), Numero(p[3])), phase = TouchPhase.Began });
+			UnityEngine.Touch nuevo = new UnityEngine.Touch { fingerId = int.Parse(p[1]), position = new Vector2(Numero(p[2]), Numero(p[3])), phase = TouchPhase.Began };
+			Dedos.RemoveAll(d => d.fingerId == nuevo.fingerId);
+			Dedos.Add(nuevo);
 			Cuadro();
 			break;
 		case "lift":
@@ -80,8 +93,19 @@ public class Jugador {
 			}
 			Cuadro();
 			break;
+		case "sing":
+			// The tone is held 0.1 s: the game hears the microphone a frame after it records.
+			Microphone.toneFrequency = Numero(p[1]);
+			Esperar(0.1f);
+			break;
+		case "voice":
+			if(p[1] != "on" && p[1] != "off"){
+				throw new FormatException();
+			}
+			PlayerPrefs.SetInt("SController", p[1] == "on" ? 1 : 0);
+			break;
 		default:
-			Console.WriteLine("commands: wait S, click M, open NAME, slide NAME V, drag DX, touch F X Y, lift F, answer yes|no, quit");
+			Console.WriteLine(Comandos);
 			return true;
 		}
 		Mostrar();
@@ -152,7 +176,7 @@ public class Jugador {
 			Visibles.Clear();
 			Textos.Clear();
 			Sonando.Clear();
-			Encendidos.Clear();
+			Estados.Clear();
 		}
 		List<string> teclas = new List<string>();
 		foreach(GameObject go in PlayerLoop.allObjects){
@@ -185,15 +209,27 @@ public class Jugador {
 				Sonando[fuente] = fuente.isPlaying ? fuente.clip : null;
 			}
 			if(go.tag == "Botones"){
-				bool encendido = go.GetComponent<Image>().color != Escenas.Apagado, estaba;
-				if(Encendidos.TryGetValue(go.GetComponent<Image>(), out estaba) && estaba != encendido){
-					Console.WriteLine("lane " + go.name.Substring(5) + (encendido ? " lit" : " off"));
-				}
-				Encendidos[go.GetComponent<Image>()] = encendido;
+				Cambio(go, "lane " + go.name.Substring(5), go.GetComponent<Image>().color != Escenas.Apagado, false, " lit", " off", nueva);
+			}
+			if(Regex.IsMatch(go.name, "^(Star|Estrella)[123]$")){
+				Cambio(go, go.name, go.GetComponent<Image>().color != Escenas.Tenue, false, " lit", " dim", nueva);
+			}
+			// The camera's scripts are its effects.
+			foreach(MonoBehaviour efecto in go.tag == "MainCamera" ? go.GetComponents<MonoBehaviour>() : new MonoBehaviour[0]){
+				Cambio(efecto, efecto.GetType().Name, efecto.enabled, true, " on", " off", nueva);
 			}
 		}
 		if(teclas.Count > 0){
 			Console.WriteLine("keys: " + string.Join(", ", teclas));
 		}
+	}
+
+	/// <summary>Prints a change of state; on a new scene, a state other than the usual one.</summary>
+	void Cambio(object clave, string nombre, bool activo, bool usual, string si, string no, bool nueva){
+		bool antes;
+		if(Estados.TryGetValue(clave, out antes) ? antes != activo : nueva && activo != usual){
+			Console.WriteLine(nombre + (activo ? si : no));
+		}
+		Estados[clave] = activo;
 	}
 }
