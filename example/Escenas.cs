@@ -17,7 +17,7 @@ public static class Escenas {
 	public const float AlturaCarril = 300;
 	public const float AlturaTeclas = 1300;
 	public static readonly Color Apagado = new Color(0.3f, 0.3f, 0.3f, 1);
-	/// <summary>A star not earned.</summary>
+	/// <summary>A star not earned, and a locked song's controls.</summary>
 	public static readonly Color Tenue = new Color(1, 1, 1, 0.196f);
 
 	/// <summary>The "MusicShots" charts of the two songs: pairs of (second, value).</summary>
@@ -145,7 +145,7 @@ public static class Escenas {
 		selector.Star3 = Objeto("Star3").AddComponent<Image>();
 		selector.Star1.color = selector.Star2.color = selector.Star3.color = Tenue;
 		selector.Sonidos = Sonidos(3);
-		selector.Disabled = new Color(1, 1, 1, 0.196f);
+		selector.Disabled = Tenue;
 		selector.FirstSong = "LB_Song0";
 		GameObject scroll = Objeto("ScrollRect");
 		selector.Scroll = scroll.AddComponent<ScrollRect>();
