@@ -48,6 +48,11 @@ public class AdsController : MonoBehaviour {
 		UM_AdManager.LoadInterstitialAd();
 
 	}
+
+	void OnDestroy(){
+		UM_AdManager.OnInterstitialLoadFail -= HandleOnInterstitialLoadFail;
+		UM_AdManager.OnInterstitialClosed -= HandleOnInterstitialClosed;
+	}
 	public void Anuncio () {
 		// The counter is written before it is read back, so the first round ever sees 1.
 		ZDatabase.WriteEnc("ADS", ZDatabase.ReadEncInt("ADS", 0) + 1);

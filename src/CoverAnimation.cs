@@ -58,9 +58,9 @@ public class CoverAnimation : MonoBehaviour {
 			GameObject.Find("UI").GetComponent<SongSelector>().FBID =  FBID;
 			GameObject.Find("UI").GetComponent<SongSelector>().Musica =  GetComponent<AudioSource>();
 
-			// Only playable covers write Song, Tabla and Logro. A locked cover writes just
+			// Only playable covers (Des 1) write Song, Tabla and Logro. A locked cover writes just
 			// Desbloqueado, so the last playable song's settings stay saved.
-			if(Desbloqueable){
+			if(Des == 1){
 				GameObject.Find("StartBtn").GetComponent<UnityEngine.UI.Image>().color = ColorAlbum;
 				PlayerPrefs.SetInt("Song", Song);
 				PlayerPrefs.SetString("Tabla", Tabla);

@@ -4,6 +4,7 @@ using SonicBloom.Koreo;
 using SonicBloom.Koreo.Players;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Spawns one key per "MusicShots" Koreographer event, in one of five lanes.
@@ -44,7 +45,10 @@ public class Generador : MonoBehaviour {
 		int la2;
 		// Random.Range with ints excludes 5, so the lane is 0 to 4. The lane must differ from the
 		// previous one and not be busy. This loops until one qualifies, and Padres and Colores
-		// need five entries.
+		// need five entries. With every lane busy or the previous one, the event gets no key.
+		if(Enumerable.Range(0, 5).All(l => l == la1 || activos.Contains(l))){
+			return;
+		}
 		do
 		{
 			la2 = UnityEngine.Random.Range (0, 5);

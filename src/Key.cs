@@ -23,7 +23,7 @@ public class Key : MonoBehaviour {
 
 		// Falls Speed units per second in local space, independent of frame rate.
 		pos.localPosition = new Vector3(pos.localPosition.x, pos.localPosition.y - (Speed * Time.deltaTime), pos.localPosition.z);
-		GetComponent<RectTransform>().rotation = new Quaternion(0, 0, 0, 0) ;
+		GetComponent<RectTransform>().rotation = Quaternion.identity ;
 	
 	}
 }

@@ -79,7 +79,7 @@ public class PitchTracker : MonoBehaviour
 
    
     // Use this for initialization
-    void Start()
+    IEnumerator Start()
     {
         // Records from the default microphone into a looping 5-second clip played back through
         // this source, so the output data can be analysed.
@@ -93,9 +93,9 @@ public class PitchTracker : MonoBehaviour
             GetComponent<AudioSource>().clip = Microphone.Start(null, true, 5, samplerate);
             GetComponent<AudioSource>().loop = true;
             
-            // Blocks the main thread until the microphone has delivered its first samples, so
+            // Waits a frame at a time until the microphone has delivered its first samples, so
             // playback doesn't start on an empty clip.
-            while (!(Microphone.GetPosition(null) > 0)) { }
+            while (!(Microphone.GetPosition(null) > 0)) { yield return null; }
             GetComponent<AudioSource>().Play();
         }
     }

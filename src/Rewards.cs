@@ -25,8 +25,8 @@ public class Rewards : MonoBehaviour {
     /// </summary>
     IEnumerator GetText()
     {
-      
-            UnityWebRequest www = UnityWebRequest.Get("http://www.timeapi.org/utc/now");
+        using (UnityWebRequest www = UnityWebRequest.Get("http://www.timeapi.org/utc/now"))
+        {
             yield return www.Send();
 
             if (www.isError)
@@ -71,7 +71,7 @@ public class Rewards : MonoBehaviour {
                 }
                 rewardDebug = ZDatabase.ReadEncInt("Diamonds", 0);
             }
-        
+        }
     }
 
 

@@ -248,15 +248,15 @@ public class SistemaPuntuacion : MonoBehaviour {
 		StartCoroutine(Estrellas());
 
 		// The waits line up the save with the star animation: 1, 1.7 or 2.4 s for one, two or
-		// three stars. The star count is stored under the key named by the "Tabla" pref.
+		// three stars. The best star count is stored under the key named by the "Tabla" pref.
 		if(Perdidos >= 2){
 			yield return new WaitForSeconds (1);
-			ZDatabase.WriteEnc(PlayerPrefs.GetString("Tabla"),1);
+			ZDatabase.WriteEnc(PlayerPrefs.GetString("Tabla"),Mathf.Max(1, ZDatabase.ReadEncInt(PlayerPrefs.GetString("Tabla"),0)));
 
 		}
 		if(Perdidos == 1){
 			yield return new WaitForSeconds (1.7f);
-			ZDatabase.WriteEnc(PlayerPrefs.GetString("Tabla"),2);
+			ZDatabase.WriteEnc(PlayerPrefs.GetString("Tabla"),Mathf.Max(2, ZDatabase.ReadEncInt(PlayerPrefs.GetString("Tabla"),0)));
 		}
 		if(Perdidos == 0){
 			yield return new WaitForSeconds (2.4f);

@@ -46,6 +46,19 @@ public class PickerTests {
 	}
 
 	[Fact]
+	public void UnaPrimeraCancionSinDesbloqueoTambienSePublica(){
+		Jugador jugador = Juego.Abrir("Menu");
+		jugador.Comando("wait 0.1");
+		CoverAnimation bloqueada = Juego.De<CoverAnimation>("Cover2");
+		bloqueada.FirstSong = true;
+		Object.Instantiate(bloqueada).transform.position = new Vector3(1, 0, 0);
+		jugador.Comando("wait 0.1");
+		Assert.Equal(2, PlayerPrefs.GetInt("Song"));
+		Assert.Equal("LB_Song2", PlayerPrefs.GetString("Tabla"));
+		Assert.Equal(bloqueada.ColorAlbum, Juego.De<Image>("StartBtn").color);
+	}
+
+	[Fact]
 	public void NextAbreLaRondaDeUnaCancionJugable(){
 		Jugador jugador = Juego.Abrir("Menu");
 		jugador.Comando("wait 0.1");

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
+using SonicBloom.Koreo;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -77,6 +79,17 @@ public class RondaTests {
 		Assert.Equal(240f, larga.GetComponent<BoxCollider2D>().size.y);
 		jugador.Comando("wait 0.4");
 		Assert.Null(GameObject.Find("KEY_0"));
+	}
+
+	[Fact]
+	public void SinCarrilLibreElEventoNoDaTecla(){
+		Jugador jugador = AbrirRonda(0);
+		List<KoreographyEvent> eventos = Juego.De<LoadLevelParameters>("LoadLevelParameters").Koreo[0].events;
+		for(int i = 0; i < 6; i++){
+			eventos.Insert(0, new KoreographyEvent { eventID = "MusicShots", startSample = 4410, value = 2 });
+		}
+		Assert.True(Task.Run(() => jugador.Comando("wait 0.2")).Wait(5000));
+		Assert.Equal(5, Teclas().Select(Carril).Distinct().Count());
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -9,6 +10,9 @@ public class VozTests {
 		Jugador jugador = Juego.Abrir();
 		PlayerPrefs.SetInt("SController", 1);
 		PlayerLoop.LoadScene("Game");
+		// The microphone's first samples come a frame after it starts; the frames go on meanwhile.
+		Assert.True(Task.Run(() => jugador.Comando("wait 0.1")).Wait(5000));
+		Assert.True(Juego.De<AudioSource>("PitchTracker").isPlaying);
 		return jugador;
 	}
 

@@ -134,7 +134,8 @@ namespace UnityEngine
 		public static int outputSampleRate = 48000;
 	}
 
-	/// <summary>The device stand-in: records the steady tone set in toneFrequency, silence at 0 Hz.</summary>
+	/// <summary>The device stand-in: records the steady tone set in toneFrequency, silence at 0 Hz. The
+	/// first samples arrive with the next frame, as a device's do after it starts.</summary>
 	public static class Microphone
 	{
 		public static float toneFrequency;
@@ -148,7 +149,6 @@ namespace UnityEngine
 			recording.SetData(new float[0], 0);
 			position = 0;
 			recorded = 0;
-			Record(PlayerLoop.step);
 			return recording;
 		}
 

@@ -12,7 +12,7 @@ namespace UnityEngine.Networking
 		public string text { get; internal set; }
 	}
 
-	public class UnityWebRequest
+	public class UnityWebRequest : IDisposable
 	{
 		string url;
 		Task task;
@@ -44,6 +44,9 @@ namespace UnityEngine.Networking
 			});
 			return new WebRequestOperation { request = this };
 		}
+
+		/// <summary>The client and its handler are already released once the reply is read.</summary>
+		public void Dispose() { }
 
 		class WebRequestOperation : AsyncOperation
 		{
