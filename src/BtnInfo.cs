@@ -43,8 +43,8 @@ public class BtnInfo : MonoBehaviour {
 			StartCoroutine(PlayMusic());
 		}
 		if(col.name != "KEY_0"){
-			if(debug){ScoreSystem.M(false);}
-			ScoreSystem.A(false);
+			if(debug){ScoreSystem.Multiplicar(false);}
+			ScoreSystem.Acierto(false);
 
 		
 		}
@@ -53,7 +53,7 @@ public class BtnInfo : MonoBehaviour {
 
 	void OnTriggerStay2D(Collider2D col) {
 
-		if(col.name != "KEY_0" && debug){ ScoreSystem.S(false);}
+		if(col.name != "KEY_0" && debug){ ScoreSystem.SumarPuntos(false);}
 
 		// A key is marked touched while it overlaps and Acertado is true. The exit check below
 		// skips the miss call for touched keys.
@@ -72,8 +72,8 @@ public class BtnInfo : MonoBehaviour {
 		GetComponent<UnityEngine.UI.Image>().color = BtnDisabled;
 		GetComponent<ParticleSystem>().startColor = BtnDisabled;
 		GetComponent<ParticleSystem>().Stop();
-		// A scored key leaving untouched calls RM, except in debug mode.
-		if(col.name != "KEY_0" && !col.GetComponent<Key>().Tocada && !debug){ScoreSystem.RM();}
+		// A scored key leaving untouched calls ReiniciarMultiplicador, except in debug mode.
+		if(col.name != "KEY_0" && !col.GetComponent<Key>().Tocada && !debug){ScoreSystem.ReiniciarMultiplicador();}
 	}
 
 

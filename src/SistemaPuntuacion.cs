@@ -69,7 +69,7 @@ public class SistemaPuntuacion : MonoBehaviour {
 
 	}
 
-	public void A(bool user){
+	public void Acierto(bool user){
 		if(user){
 			AcertadosUsuario ++;
 		}else{
@@ -79,14 +79,14 @@ public class SistemaPuntuacion : MonoBehaviour {
 		// user=false call has happened yet, AcertadosTotales is zero and the division throws.
 		Acertividad = Mathf.RoundToInt((AcertadosUsuario * 100)/(AcertadosTotales));
 	}
-	public void S(bool user){
+	public void SumarPuntos(bool user){
 		if(!user){
 			// Equivalencia/3 is integer division. With the default 4 it adds 1 × multiplier per
 			// call; any value below 3 adds nothing.
 			ScoreTotal = Mathf.RoundToInt(((MultiplicadorTotal * (Equivalencia/3)) +  ScoreTotal));
 		}
 	}
-	public void M(bool user){
+	public void Multiplicar(bool user){
 		if(!user){
 			ConteoTotal++;
 			// The multiplier rises by one every Dador streak hits. With Dador = 4, the 4th, 8th
@@ -113,7 +113,7 @@ public class SistemaPuntuacion : MonoBehaviour {
 	/// A miss resets the user multiplier but not ConteoUsuario, so the next raise comes at the next
 	/// multiple of Dador, not Dador hits later.
 	/// </summary>
-	public void RM(){
+	public void ReiniciarMultiplicador(){
 		MultiplicadorUsuario = 1;
 		if(!test && !GameO){
 			Handheld.Vibrate ();

@@ -47,11 +47,11 @@ public class Touch : MonoBehaviour {
 							Boton.GetComponent<Image>().color = Boton.GetComponent<BtnInfo>().Coloreado;
 							Boton.GetComponent<ParticleSystem>().startColor = Boton.GetComponent<BtnInfo>().Coloreado;
 							Boton.GetComponent<BtnInfo>().Acertado = true;
-							ScoreSystem.M(true);
-							ScoreSystem.A(true);
+							ScoreSystem.Multiplicar(true);
+							ScoreSystem.Acierto(true);
 							Boton.GetComponent<BtnInfo>().ScoreBtn = (ScoreSystem.MultiplicadorUsuario * ScoreSystem.Equivalencia) + Boton.GetComponent<BtnInfo>().ScoreBtn;
 						}else{
-						ScoreSystem.RM();
+						ScoreSystem.ReiniciarMultiplicador();
 						}
 					}
 				}
@@ -100,8 +100,8 @@ public class Touch : MonoBehaviour {
 					Botones[i].GetComponent<ParticleSystem>().startColor = Botones[i].GetComponent<BtnInfo>().Coloreado;
 					if(Botones[i].GetComponent<BtnInfo>().Activo){
 						Botones[i].GetComponent<BtnInfo>().Acertado = true;
-						ScoreSystem.M(true);
-						ScoreSystem.A(true);
+						ScoreSystem.Multiplicar(true);
+						ScoreSystem.Acierto(true);
 						Botones[i].GetComponent<BtnInfo>().ScoreBtn = (ScoreSystem.MultiplicadorUsuario * ScoreSystem.Equivalencia) + Botones[i].GetComponent<BtnInfo>().ScoreBtn;
 					}
 				}

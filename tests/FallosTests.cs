@@ -52,7 +52,7 @@ public class FallosTests {
 		Assert.Equal(1f, Time.timeScale);
 		Assert.All(PlayerLoop.allObjects.Where(o => o.name.StartsWith("KEY_")), t => Assert.Equal(0f, t.GetComponent<Key>().Speed));
 		Assert.Equal(1, ZDatabase.ReadEncInt("ADS", 0));
-		Assert.DoesNotContain("[vibrate]", Juego.Salida(jugador, "click RM"));
+		Assert.DoesNotContain("[vibrate]", Juego.Salida(jugador, "click ReiniciarMultiplicador"));
 	}
 
 	[Fact]

@@ -182,10 +182,10 @@ public class RondaTests {
 		SistemaPuntuacion sistema = Juego.De<SistemaPuntuacion>("SistemaPuntuacion");
 		Text texto = Juego.De<Text>("Multiplicador");
 		for(int i = 0; i < 3; i++){
-			sistema.M(true);
+			sistema.Multiplicar(true);
 		}
 		Assert.Equal("X1", texto.text);
-		sistema.M(true);
+		sistema.Multiplicar(true);
 		Assert.Equal(2, sistema.MultiplicadorUsuario);
 		Assert.Equal("X2", texto.text);
 		jugador.Comando("wait 0.1");
@@ -193,15 +193,15 @@ public class RondaTests {
 		jugador.Comando("wait 1");
 		Assert.Equal(1f, texto.transform.localScale.x);
 		for(int i = 0; i < 4; i++){
-			sistema.M(false);
+			sistema.Multiplicar(false);
 		}
 		Assert.Equal("X2", texto.text);
-		sistema.S(false);
+		sistema.SumarPuntos(false);
 		Assert.Equal(2, sistema.ScoreTotal);
-		sistema.RM();
+		sistema.ReiniciarMultiplicador();
 		Assert.Equal("X1", texto.text);
 		for(int i = 0; i < 4; i++){
-			sistema.M(true);
+			sistema.Multiplicar(true);
 		}
 		Assert.Equal(2, sistema.MultiplicadorUsuario);
 	}
