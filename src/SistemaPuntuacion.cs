@@ -43,8 +43,8 @@ public class SistemaPuntuacion : MonoBehaviour {
 		if(!CasiTerminado){
 			// Playback position as a percentage of clip length. Past 99 the song counts as nearly
 			// over, so the end screen starts only once the source has also stopped playing.
-			float F = Musica.GetComponent<AudioSource>().time / Musica.GetComponent<AudioSource>().clip.length * 100;
-			if(F > 99){
+			float Porcentaje = Musica.GetComponent<AudioSource>().time / Musica.GetComponent<AudioSource>().clip.length * 100;
+			if(Porcentaje > 99){
 				CasiTerminado = true;
 			}
 		}
@@ -202,34 +202,33 @@ public class SistemaPuntuacion : MonoBehaviour {
 		Layer4.SetActive(true);
 		yield return new WaitForSeconds (2);
 		Layer4.SetActive(false);
-		int S =0;
-		float SC = ScoreTotal;
-		// P is points per audio sample, so the counter reaches the full score when the count-up
-		// clip ends. For example, 44100 samples and a score of 8820 give P = 0.2.
-		float SS = ScoreFinal.GetComponent<AudioSource>().clip.samples;
-		float P = SC/SS;
+		int Puntos =0;
+		// PuntosPorMuestra is points per audio sample, so the counter reaches the full score when the
+		// count-up clip ends. For example, 44100 samples and a score of 8820 give 0.2.
+		float Muestras = ScoreFinal.GetComponent<AudioSource>().clip.samples;
+		float PuntosPorMuestra = ScoreTotal/Muestras;
 		StartCoroutine(Estrellas());
 		yield return new WaitForSeconds (2.5f);
 		ScoreFinal.GetComponent<AudioSource>().Play();
 		// The short wait lets isPlaying turn true before the loop checks it.
 		yield return new WaitForSeconds (.01f);
 		while(ScoreFinal.GetComponent<AudioSource>().isPlaying){
-			S = Mathf.RoundToInt(ScoreFinal.GetComponent<AudioSource>().timeSamples * P);
-			string SF = S.ToString();
+			Puntos = Mathf.RoundToInt(ScoreFinal.GetComponent<AudioSource>().timeSamples * PuntosPorMuestra);
+			string Texto = Puntos.ToString();
 			// Pads the score to eight digits, so 1234 shows as 00001234.
-			while(SF.Length < 8){
-				SF = "0"+ SF;
+			while(Texto.Length < 8){
+				Texto = "0"+ Texto;
 			}
-			ScoreFinal.GetComponent<Text>().text = "Score: " + SF;
+			ScoreFinal.GetComponent<Text>().text = "Score: " + Texto;
 			yield return new WaitForSeconds (.005f);
 		}
 		// The final value is written after the loop because the last sampled frame can stop short
 		// of the full score.
-		string SFT = ScoreTotal.ToString();
-		while(SFT.Length < 8){
-			SFT = "0"+ SFT;
+		string TextoFinal = ScoreTotal.ToString();
+		while(TextoFinal.Length < 8){
+			TextoFinal = "0"+ TextoFinal;
 		}
-		ScoreFinal.GetComponent<Text>().text = "Score: " + SFT;
+		ScoreFinal.GetComponent<Text>().text = "Score: " + TextoFinal;
 
 	}
 	IEnumerator Final(){
@@ -241,10 +240,9 @@ public class SistemaPuntuacion : MonoBehaviour {
 		yield return new WaitForSeconds (2);
 		Layer4.SetActive(false);
 		iTween.PunchScale(Layer3,new Vector3 (1.2f,1.2f,1.2f),.5f);
-		int S =0;
-		float SC = ScoreUsuario;
-		float SS = ScoreFinal.GetComponent<AudioSource>().clip.samples;
-		float P = SC/SS;
+		int Puntos =0;
+		float Muestras = ScoreFinal.GetComponent<AudioSource>().clip.samples;
+		float PuntosPorMuestra = ScoreUsuario/Muestras;
 		StartCoroutine(Estrellas());
 
 		// The waits line up the save with the star animation: 1, 1.7 or 2.4 s for one, two or
@@ -275,19 +273,19 @@ public class SistemaPuntuacion : MonoBehaviour {
 		ScoreFinal.GetComponent<AudioSource>().Play();
 		yield return new WaitForSeconds (.01f);
 		while(ScoreFinal.GetComponent<AudioSource>().isPlaying){
-			S = Mathf.RoundToInt(ScoreFinal.GetComponent<AudioSource>().timeSamples * P);
-			string SF = S.ToString();
-			while(SF.Length < 8){
-				SF = "0"+ SF;
+			Puntos = Mathf.RoundToInt(ScoreFinal.GetComponent<AudioSource>().timeSamples * PuntosPorMuestra);
+			string Texto = Puntos.ToString();
+			while(Texto.Length < 8){
+				Texto = "0"+ Texto;
 			}
-			ScoreFinal.GetComponent<Text>().text = "Score: " + SF;
+			ScoreFinal.GetComponent<Text>().text = "Score: " + Texto;
 			yield return new WaitForSeconds (.005f);
 		}
-		string SFU = ScoreUsuario.ToString();
-		while(SFU.Length < 8){
-			SFU = "0"+ SFU;
+		string TextoFinal = ScoreUsuario.ToString();
+		while(TextoFinal.Length < 8){
+			TextoFinal = "0"+ TextoFinal;
 		}
-		ScoreFinal.GetComponent<Text>().text = "Score: " + SFU;
+		ScoreFinal.GetComponent<Text>().text = "Score: " + TextoFinal;
 	}
 
 }
