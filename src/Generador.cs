@@ -25,13 +25,13 @@ public class Generador : MonoBehaviour {
 	{
 		
 
-		Koreographer.Instance.RegisterForEvents("MusicShots", FireEventDebugLog);
+		Koreographer.Instance.RegisterForEvents("MusicShots", GenerarTecla);
 		
 	}
 	
 
 
-	void FireEventDebugLog(KoreographyEvent koreoEvent)
+	void GenerarTecla(KoreographyEvent koreoEvent)
 	{
 
 		// The second event starts this object's audio 1.5 s later.
@@ -60,14 +60,14 @@ public class Generador : MonoBehaviour {
 		activos.Add(la2);
 		if(nombre == 0){
 			// The first key, KEY_0, gets the Transp color; it is the cue that starts the music.
-			clon = Instantiate(Padres[la2]) as GameObject;
+			clon = Instantiate(Padres[la2]);
 			clon.GetComponent<Image>().color = Transp;
 			clon.name = "KEY_" + nombre;
 			clon.transform.SetParent(Destino.transform);
 			clon.GetComponent<RectTransform>().position = Padres[la2].GetComponent<RectTransform>().position;
 			clon.GetComponent<RectTransform>().localScale = new Vector3 (1,1,1);
 		} else {
-			clon = Instantiate(Padres[la2]) as GameObject;
+			clon = Instantiate(Padres[la2]);
 			clon.GetComponent<Image>().color = Colores[la2];
 			clon.name = "KEY_" + nombre;
 			clon.transform.SetParent(Destino.transform);
