@@ -16,9 +16,9 @@ class Peak
         index = -1;
     }
 
-    public Peak(float _frequency, int _index)
+    public Peak(float _amplitude, int _index)
     {
-        amplitude = _frequency;
+        amplitude = _amplitude;
         index = _index;
     }
 }
