@@ -53,7 +53,7 @@ public class SongSelector : MonoBehaviour {
 		// Volume fades from 1.0 in 40 steps of 0.025, one step per frame, once a song has been
 		// picked.
 		if(BajarVolumen && v > 0){
-			v -= Mathf.RoundToInt (1);
+			v--;
 			Musica.volume = v*.025f;
 		}
 	// StartBtn's colour is the source of truth. When it changes, the other controls copy it and
