@@ -18,7 +18,7 @@ public class Generador : MonoBehaviour {
 	public Color Transp;
 	GameObject clon;
 	int nombre;
-	int la1= -1;
+	int ultimoCarril= -1;
 
 
 	void Start()
@@ -42,36 +42,36 @@ public class Generador : MonoBehaviour {
 
 
 		float tiempo = ext;
-		int la2;
+		int carril;
 		// Random.Range with ints excludes 5, so the lane is 0 to 4. The lane must differ from the
 		// previous one and not be busy. This loops until one qualifies, and Padres and Colores
 		// need five entries. With every lane busy or the previous one, the event gets no key.
-		if(Enumerable.Range(0, 5).All(l => l == la1 || activos.Contains(l))){
+		if(Enumerable.Range(0, 5).All(l => l == ultimoCarril || activos.Contains(l))){
 			return;
 		}
 		do
 		{
-			la2 = UnityEngine.Random.Range (0, 5);
+			carril = UnityEngine.Random.Range (0, 5);
 		}
 		
-		while (la1 == la2 || activos.Contains(la2));
+		while (ultimoCarril == carril || activos.Contains(carril));
 
-		la1 = la2;
-		activos.Add(la2);
+		ultimoCarril = carril;
+		activos.Add(carril);
 		if(nombre == 0){
 			// The first key, KEY_0, gets the Transp color; it is the cue that starts the music.
-			clon = Instantiate(Padres[la2]);
+			clon = Instantiate(Padres[carril]);
 			clon.GetComponent<Image>().color = Transp;
 			clon.name = "KEY_" + nombre;
 			clon.transform.SetParent(Destino.transform);
-			clon.GetComponent<RectTransform>().position = Padres[la2].GetComponent<RectTransform>().position;
+			clon.GetComponent<RectTransform>().position = Padres[carril].GetComponent<RectTransform>().position;
 			clon.GetComponent<RectTransform>().localScale = new Vector3 (1,1,1);
 		} else {
-			clon = Instantiate(Padres[la2]);
-			clon.GetComponent<Image>().color = Colores[la2];
+			clon = Instantiate(Padres[carril]);
+			clon.GetComponent<Image>().color = Colores[carril];
 			clon.name = "KEY_" + nombre;
 			clon.transform.SetParent(Destino.transform);
-			clon.GetComponent<RectTransform>().position = Padres[la2].GetComponent<RectTransform>().position;
+			clon.GetComponent<RectTransform>().position = Padres[carril].GetComponent<RectTransform>().position;
 			clon.GetComponent<RectTransform>().localScale = new Vector3 (1,1,1);
 		}
 			// The event value sets the key length at 480 px per unit. A value of 0.5 gives 240 px,
@@ -87,7 +87,7 @@ public class Generador : MonoBehaviour {
 		}
 			clon.SetActive(true);
 			nombre++;
-			StartCoroutine(Desactivar(la2, tiempo));
+			StartCoroutine(Desactivar(carril, tiempo));
 		}
 	IEnumerator Conteo(){
 		
@@ -99,7 +99,7 @@ public class Generador : MonoBehaviour {
 	/// The lane stays busy for the event value if it exceeds 0.5 s, otherwise for 0.4 s. For
 	/// example, 1.2 gives 1.2 s and 0.5 gives 0.4 s.
 	/// </summary>
-	IEnumerator Desactivar(int li, float time){ 
+	IEnumerator Desactivar(int carril, float time){ 
 		float t = 0.5f;
 		if(time > t){
 			t = time;
@@ -107,7 +107,7 @@ public class Generador : MonoBehaviour {
 			t = 0.4f;
 		}
 		yield return new WaitForSeconds(t);
-		activos.Remove(li);
+		activos.Remove(carril);
 		
 	}
 }
