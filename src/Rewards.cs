@@ -42,17 +42,17 @@ public class Rewards : MonoBehaviour {
                 {
                     ZDatabase.WriteEnc("FechaDiamantes", result);
                 }
-                DateTime t = DateTime.Parse(ZDatabase.ReadEncString("FechaDiamantes"));
-                DateTime t2 = DateTime.Parse(result);
+                DateTime storedDate = DateTime.Parse(ZDatabase.ReadEncString("FechaDiamantes"));
+                DateTime now = DateTime.Parse(result);
 
-                TimeSpan t3 = t2.Subtract(t);
+                TimeSpan elapsed = now.Subtract(storedDate);
                 // Example: stored 10:00, now 10:37, rewardTime 15. That gives rewardNum 2 and
                 // timeExtra 7.
-                rewardNum = ((int)t3.TotalMinutes / rewardTime);
-                timeExtra = ((int)t3.TotalMinutes - (rewardNum * rewardTime));
+                rewardNum = ((int)elapsed.TotalMinutes / rewardTime);
+                timeExtra = ((int)elapsed.TotalMinutes - (rewardNum * rewardTime));
 
                 // This is negative once a period has passed, and positive only while waiting.
-                timeLeft = (rewardTime - (int)t3.TotalMinutes);
+                timeLeft = (rewardTime - (int)elapsed.TotalMinutes);
                 
                 if (rewardNum >= 1)
                 {
@@ -60,13 +60,13 @@ public class Rewards : MonoBehaviour {
                     // The stored date moves to now minus the leftover minutes (10:30 in the
                     // example), so the partial period still counts. The balance grows by rewardNum
                     // × rewardMultiply (2 × 3 = 6).
-                    ZDatabase.WriteEnc("FechaDiamantes", t2.AddMinutes(-timeExtra).ToString());
+                    ZDatabase.WriteEnc("FechaDiamantes", now.AddMinutes(-timeExtra).ToString());
                     ZDatabase.WriteEnc("Diamonds", ZDatabase.ReadEncInt("Diamonds", 0) + (rewardNum * rewardMultiply));
                     
                 }
                 else
                 {
-                    timeLeft = rewardTime - (int)t3.TotalMinutes;
+                    timeLeft = rewardTime - (int)elapsed.TotalMinutes;
                     Debug.Log("Debes esperar " + timeLeft+ " minutos para obtener mas diamantes");
                 }
                 rewardDebug = ZDatabase.ReadEncInt("Diamonds", 0);
