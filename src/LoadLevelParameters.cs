@@ -9,14 +9,14 @@ public class LoadLevelParameters : MonoBehaviour {
 	public AudioSource MusicContainer;
 	public List<AudioClip> Canciones;
 	public List<Koreography> Koreo;
-	int c;
+	int cancion;
 	// Use this for initialization
 	void Start () {
 		// The index comes from the picker. Canciones and Koreo must share that order and be long
 		// enough, and a missing key gives 0.
-		c = PlayerPrefs.GetInt("Song");
-		KoreoContainer.LoadSong(Koreo[c],0,true);
-		MusicContainer.clip = Canciones[c];
+		cancion = PlayerPrefs.GetInt("Song");
+		KoreoContainer.LoadSong(Koreo[cancion],0,true);
+		MusicContainer.clip = Canciones[cancion];
 	}
 
 
